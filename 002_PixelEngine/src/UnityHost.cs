@@ -481,8 +481,7 @@ public class UnityHost : MonoBehaviour
 
 	public void DrawImage(PixImage image, float x, float y, float depth, PixColor color, float rotation, Vector2 origin, float scale)
 	{
-		// The scale argument is not passed to the batch in this overload.
-		SpriteBatch.GetSpriteBatch(image, depth).Draw(image, (int)x, (int)y, depth, color, rotation, origin);
+		SpriteBatch.GetSpriteBatch(image, depth).Draw(image, (int)x, (int)y, depth, color, rotation, origin, scale);
 	}
 
 	public void DrawImage(PixImage image, float x, float y, float depth, ref Rectangle srcRect, PixColor color, float rotation, Vector2 origin, float scale)

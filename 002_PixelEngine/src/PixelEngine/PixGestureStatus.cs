@@ -41,6 +41,16 @@ namespace PixelEngine
     }
     #endregion PixGesture
 
+    /// <summary>
+    /// Kind of gesture: a tap, a drag with its delta, or a pinch with a second touch.
+    /// </summary>
+    public enum EPixGestureType
+    {
+        Tap,
+        Drag,
+        Pinch
+    }
+
     #region PixMultiTouchStatus
     /// <summary>
     /// Represents the status of multi-touch - holds the ID of every touch and its last posotion, to later calculate the gestures.

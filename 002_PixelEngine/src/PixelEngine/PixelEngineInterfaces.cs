@@ -16,4 +16,14 @@ namespace PixelEngine
 		void ShowBanner(string localName);
 		void HideBanner(string localName);
 	}
+
+	/// <summary>
+	/// Sells the full version inside the game; the game hands one to AppStore.InAppPurchase, and
+	/// the host ticks it every frame.
+	/// </summary>
+	public interface IInAppPurchaseInterface
+	{
+		void Purchase();
+		void Update(float secondsElapsed);
+	}
 }

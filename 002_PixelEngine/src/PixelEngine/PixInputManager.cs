@@ -1,0 +1,6 @@
+namespace PixelEngine
+{
+	public class PixInputManager
+	{
+	}
+}
