@@ -14,11 +14,11 @@ public class HostTests
 
 		Assert.Equal(new[] { "Initialize with host True", "LoadContent" }, game.Calls);
 		Assert.Equal(1, QualitySettings.vSyncCount);
-		Camera clear = Scene.HostCamera(host, "screenClearCamera");
+		Camera clear = Scene.Field<Camera>(host, "screenClearCamera");
 		Assert.True(clear.orthographic);
 		Assert.Equal(-2f, clear.depth);
 		Assert.Equal(0, clear.cullingMask);
-		Camera ui = Scene.HostCamera(host, "uiCamera");
+		Camera ui = Scene.Field<Camera>(host, "uiCamera");
 		Assert.True(ui.orthographic);
 		Assert.Equal(CameraClearFlags.Depth, ui.clearFlags);
 		Assert.Equal(512, ui.cullingMask);
@@ -41,7 +41,7 @@ public class HostTests
 		UnityHost host = Scene.Start(game, 640, 480, 2f);
 
 		host.SendMessage("Update");
-		Assert.Equal(new Color(1f, 0f, 0.2f, 1f), Scene.HostCamera(host, "screenClearCamera").backgroundColor);
+		Assert.Equal(new Color(1f, 0f, 0.2f, 1f), Scene.Field<Camera>(host, "screenClearCamera").backgroundColor);
 		Assert.Equal(new[] { "Update", "Draw" }, game.Calls.Skip(2));
 
 		Screen.width = 800;
@@ -49,7 +49,7 @@ public class HostTests
 		Assert.Equal(400, game.ScreenWidth);
 		Assert.Equal(240, game.ScreenHeight);
 		Assert.Equal(200f, Camera.main.transform.position.x);
-		Assert.Equal(200f, Scene.HostCamera(host, "uiCamera").transform.position.x);
+		Assert.Equal(200f, Scene.Field<Camera>(host, "uiCamera").transform.position.x);
 	}
 
 	[Fact]

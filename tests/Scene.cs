@@ -73,9 +73,9 @@ static class Scene
 		return host;
 	}
 
-	public static Camera HostCamera(UnityHost host, string field)
+	public static T Field<T>(UnityHost host, string field)
 	{
-		return (Camera)typeof(UnityHost).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host);
+		return (T)typeof(UnityHost).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host);
 	}
 
 	/// <summary>

@@ -486,7 +486,7 @@ public class UnityHost : MonoBehaviour
 
 	public void DrawImage(PixImage image, float x, float y, float depth, ref Rectangle srcRect, PixColor color, float rotation, Vector2 origin, float scale)
 	{
-		throw new Exception("Not supported!");
+		SpriteBatch.GetSpriteBatch(image, depth).Draw(image, (int)x, (int)y, ref srcRect, depth, color, rotation, origin, scale);
 	}
 
 	public void DrawText(StringBuilder stringBuilder, PixFont font, float x, float y, float depth, PixColor color, float scale)
