@@ -70,6 +70,9 @@ public class UnityHost : MonoBehaviour
 	/// screen size.
 	/// </summary>
 	float hibernateSeconds = 0.0f;
+	TouchScreenKeyboard keyboard;
+	KeyboardInputCallback keyboardCallback;
+	object keyboardUserData;
 	Matrix spriteTransform = Matrix.Identity;
 	#endregion
 
@@ -318,7 +321,10 @@ public class UnityHost : MonoBehaviour
 	
 	public void GetKeyboardInput(string title, string description, string defaultText, KeyboardInputCallback callback, object userData)
 	{
-		callback("Dummy Text", userData);
+		// Update hands the keyboard's text to the callback once the user is done.
+		keyboard = TouchScreenKeyboard.Open(defaultText);
+		keyboardCallback = callback;
+		keyboardUserData = userData;
 	}
 
 	public Stream OpenContentStream(string path)
@@ -547,6 +553,12 @@ public class UnityHost : MonoBehaviour
 		if (AppStore.InAppPurchase != null)
 		{
 			AppStore.InAppPurchase.Update(Time.deltaTime);
+		}
+		
+		if ((keyboard != null) && keyboard.done)
+		{
+			keyboardCallback(keyboard.text, keyboardUserData);
+			keyboard = null;
 		}
 		
 		pixGame.UpdateInternal(Time.deltaTime);
