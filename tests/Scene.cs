@@ -102,7 +102,7 @@ static class Scene
 	/// </summary>
 	public static void InNewWorkingDirectory()
 	{
-		string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		string directory = Path.Combine(AppContext.BaseDirectory, Path.GetRandomFileName());
 		Directory.CreateDirectory(Path.Combine(directory, "Resources"));
 		Directory.SetCurrentDirectory(directory);
 	}
