@@ -15,6 +15,8 @@ namespace PixelEngine
 	public class SpriteBatch
 	{
 		static readonly Dictionary<(PixImage, float), SpriteBatch> batches = new Dictionary<(PixImage, float), SpriteBatch>();
+		// The two triangles of a quad, by corner.
+		static readonly int[] quadTriangles = { 0, 1, 2, 0, 2, 3 };
 
 		readonly List<Vector3> vertices = new List<Vector3>();
 		readonly List<UnityEngine.Vector2> uv = new List<UnityEngine.Vector2>();
@@ -52,10 +54,9 @@ namespace PixelEngine
 				int[] triangles = new int[batch.vertices.Count / 4 * 6];
 				for (int quad = 0; quad < batch.vertices.Count / 4; quad++)
 				{
-					int[] corners = { 0, 1, 2, 0, 2, 3 };
 					for (int i = 0; i < 6; i++)
 					{
-						triangles[quad * 6 + i] = quad * 4 + corners[i];
+						triangles[quad * 6 + i] = quad * 4 + quadTriangles[i];
 					}
 				}
 				batch.Mesh.vertices = batch.vertices.ToArray();
@@ -103,12 +104,13 @@ namespace PixelEngine
 			float top = 2f * Camera.main.orthographicSize;
 			float[] cornersX = { 0, width, width, 0 };
 			float[] cornersY = { 0, 0, height, height };
+			Color vertexColor = new Color(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f);
 			for (int corner = 0; corner < 4; corner++)
 			{
 				float localX = (cornersX[corner] - origin.X) * scale;
 				float localY = (cornersY[corner] - origin.Y) * scale;
 				vertices.Add(new Vector3(x + localX * cos - localY * sin, top - (y + localX * sin + localY * cos), depth));
-				colors.Add(new Color(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f));
+				colors.Add(vertexColor);
 			}
 			// Texture coordinates start at the image's bottom-left.
 			float left = source.Left / (float)image.Width;
