@@ -80,7 +80,7 @@ public class HostTests
 		});
 
 		Assert.Equal("Application.Quit" + Environment.NewLine, printed);
-		Assert.Equal(new[] { "Exiting", "Update", "Draw" }, game.Calls.Skip(2));
+		Assert.Equal(new[] { "Exiting" }, game.Calls.Skip(2));
 	}
 
 	[Fact]

@@ -548,6 +548,7 @@ public class UnityHost : MonoBehaviour
 			quit = true;
 			pixGame.Exiting();
 			Application.Quit();
+			return;
 		}
 		
 		if (AppStore.InAppPurchase != null)
