@@ -169,8 +169,8 @@ public class UnityHost : MonoBehaviour
 		float newScreenScale = 1f;
 		do
 		{
-			newWidth = (int)((float)Screen.width/newScreenScale);
-			newHeight = (int)((float)Screen.height/newScreenScale);
+			newWidth = (int)(Screen.width/newScreenScale);
+			newHeight = (int)(Screen.height/newScreenScale);
 			if(newHeight > maxHeight)
 			{
 				newScreenScale += scaleFactor;
@@ -181,7 +181,7 @@ public class UnityHost : MonoBehaviour
 			}
 		}
 		while(true);
-		PixelEngine.PixGameBase.ScreenScale = newScreenScale;
+		PixGameBase.ScreenScale = newScreenScale;
 	}
 	
 	public void ResizeScreen(int newWidth, int newHeight)
@@ -332,16 +332,13 @@ public class UnityHost : MonoBehaviour
 		// Unity Resources paths use forward slashes and no extension, so ".bytes" is removed. A
 		// missing asset makes ta null and this throws.
 		TextAsset ta = Resources.Load(path.Replace("\\", "/").Replace(".bytes","")) as TextAsset;
-		byte[] array = ta.bytes;
-		MemoryStream output = new MemoryStream(array);
-		return output;
+		return new MemoryStream(ta.bytes);
 	}
 	
 	private byte[] StringToUTF8ByteArray(string pXmlString)
 	{
 		UTF8Encoding encoding = new UTF8Encoding();
-		byte[] byteArray = encoding.GetBytes(pXmlString);
-		return byteArray;
+		return encoding.GetBytes(pXmlString);
 	}
 	#endregion
 	
@@ -423,8 +420,7 @@ public class UnityHost : MonoBehaviour
 		// of the world it covers on the full screen.
 		Matrix4x4 mat = Matrix4x4.TRS(new Vector3(((1.0f/scissorRect.width)-1.0f), ((1.0f/scissorRect.height)-1.0f), 0), Quaternion.identity, new Vector3((1.0f/scissorRect.width), (1.0f/scissorRect.height), 1));
 		Matrix4x4 mat2 = Matrix4x4.TRS(new Vector3(-scissorRect.x*2.0f/scissorRect.width, -scissorRect.y*2.0f/scissorRect.height, 0), Quaternion.identity, Vector3.one);
-		mat = mat2*mat*original;
-		cam.projectionMatrix = mat;
+		cam.projectionMatrix = mat2*mat*original;
 	}
 
 	public void BeginDrawImages(bool depthEnabled)
