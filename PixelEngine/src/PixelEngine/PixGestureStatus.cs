@@ -35,7 +35,7 @@ namespace PixelEngine
         /// </summary>
         public int TouchID;
         /// <summary>
-        /// ID of the second touch thta triggered this gesture (if exists).
+        /// ID of the second touch that triggered this gesture (if exists).
         /// </summary>
         public int TouchID2;
     }
@@ -53,7 +53,7 @@ namespace PixelEngine
 
     #region PixMultiTouchStatus
     /// <summary>
-    /// Represents the status of multi-touch - holds the ID of every touch and its last posotion, to later calculate the gestures.
+    /// Represents the status of multi-touch - holds the ID of every touch and its last position, to later calculate the gestures.
     /// </summary>
     internal struct PixMultiTouchStatus
     {
@@ -62,7 +62,7 @@ namespace PixelEngine
         /// </summary>
         public int TouchID;
         /// <summary>
-        /// Last postion of first touch.
+        /// Last position of first touch.
         /// </summary>
         public Vector2 LastPosition;
         /// <summary>
@@ -78,7 +78,7 @@ namespace PixelEngine
 
     #region PixTouchStatus
     /// <summary>
-    /// Represents the statis of current touch - uses to calculate data on the current touch.
+    /// Represents the status of current touch - used to calculate data on the current touch.
     /// </summary>
     internal struct PixTouchStatus
     {
@@ -88,9 +88,9 @@ namespace PixelEngine
         /// </summary>
         public Vector2 StartPosition;
         /// <summary>
-        /// Holds postion of touch on last sample.
+        /// Holds position of touch on last sample.
         /// </summary>
-        public Vector2 LastPostion;
+        public Vector2 LastPosition;
         /// <summary>
         /// Holds position delta of touch.
         /// </summary>
@@ -100,7 +100,7 @@ namespace PixelEngine
         /// </summary>
         public float LastSecondsElapsed;
         /// <summary>
-        /// TIme that passed since touch started.
+        /// Time that passed since touch started.
         /// </summary>
         public float TotalSecondsElapsed;
         /// <summary>
@@ -124,7 +124,7 @@ namespace PixelEngine
         /// </summary>
         public bool Moved;
         /// <summary>
-        /// This touch has info waiting int the gesture queue.
+        /// This touch has info waiting in the gesture queue.
         /// </summary>
         public bool GotInfoThisFrame;
         #endregion Helper
