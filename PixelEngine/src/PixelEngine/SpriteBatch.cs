@@ -51,12 +51,12 @@ namespace PixelEngine
 		{
 			foreach (SpriteBatch batch in batches.Values)
 			{
-				int[] triangles = new int[batch.vertices.Count / 4 * 6];
+				int[] triangles = new int[batch.vertices.Count / 4 * quadTriangles.Length];
 				for (int quad = 0; quad < batch.vertices.Count / 4; quad++)
 				{
-					for (int i = 0; i < 6; i++)
+					for (int i = 0; i < quadTriangles.Length; i++)
 					{
-						triangles[quad * 6 + i] = quad * 4 + quadTriangles[i];
+						triangles[quad * quadTriangles.Length + i] = quad * 4 + quadTriangles[i];
 					}
 				}
 				batch.Mesh.vertices = batch.vertices.ToArray();
